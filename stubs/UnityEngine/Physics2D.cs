@@ -39,6 +39,7 @@ namespace UnityEngine
         {
             var colliders = Engine.Active<Collider2D>();
             var bodies = Engine.Active<Rigidbody2D>();
+            var solid = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToList(); //I collider fermi
             foreach (var body in bodies)
             {
                 body.velocity += new Vector2(0f, -9.81f * dt);
@@ -48,7 +49,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                foreach (var other in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null))
+                foreach (var other in solid)
                 {
                     var (dx, dy) = Overlap(own.bounds, other.bounds);
                     if (dx <= 0 || dy <= 0)
