@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -94,6 +95,19 @@ public class GameTests
             var lowest = pattern.GetComponentsInChildren<Collider2D>().Select(c => c.transform.position).OrderBy(p => p.y).First();
             Assert.Equal(lowest + new Vector3(0f, 0.5f), player.transform.position);
         }
+
+        Load();
+        Time.timeScale = 0f;
+        foreach (var pattern in new[] { level.firstLeftPattern, level.firstRightPattern })
+        {
+            for (var i = 0; i < pattern.transform.childCount; i++)
+            {
+                pattern.transform.GetChild(i).localPosition += new Vector3(0f, 5f); //La radice resta la piu' bassa
+            }
+        }
+        Run(1);
+        Assert.Equal(level.firstLeftPattern.transform.position + new Vector3(0f, 0.5f), one.transform.position);
+        Assert.Equal(level.firstRightPattern.transform.position + new Vector3(0f, 0.5f), two.transform.position);
     }
 
     [Fact]
@@ -212,6 +226,7 @@ public class GameTests
         Run(1);
         Assert.True(holder.hasOxygen); //Nessun buco: rimbalza
 
+        one.GetComponent<Shooting>().coolDown = 0f; //Da qui senza ricarica
         Object.Instantiate(level.hole, new Vector3(0f, Y(one)), Quaternion.identity);
         rock = Object.Instantiate(asteroidBarrier, new Vector3(0f, Y(one)), Quaternion.identity);
         Run(1, KeyCode.S);
@@ -224,6 +239,12 @@ public class GameTests
         var taker = two.GetComponent<OxygenController>();
         Assert.True(taker.hasOxygen && taker.oxygenUI.activeSelf); //Chi lo riceve mostra di nuovo la barra
         Assert.Contains("BreathSource", sounds.ToString());
+        Run(1, KeyCode.DownArrow);
+        Run(1);
+        Assert.True(taker.hasOxygen); //Durante la ricarica non passa
+        Run(1, KeyCode.S);
+        Run(1);
+        Assert.Single(Regex.Matches(sounds.ToString(), "BreathSource")); //Senza ossigeno non passa
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class PlayerSpawner : MonoBehaviour
 
 		//Assegnazione variabili durante il ciclo foreach
 		var firstYInLeftList = _transformChildrenLeft[0].position.y; //Ottiene la posizione y del primo figlio del left pattern
-		Vector3 posOfFirstInLeftList = new Vector3(); //variabile vector3 della posizione del primo figlio
+		Vector3 posOfFirstInLeftList = _transformChildrenLeft[0].position; //variabile vector3 della posizione del primo figlio
 		
 		foreach (var item in _transformChildrenLeft) //per ogni item della list
 		{
@@ -36,8 +36,8 @@ public class PlayerSpawner : MonoBehaviour
 		//Fa lo stesso procedimento del precedente solo per la parte destra
         var _transformChildrenRight = new List<Transform>(levelGenerator.firstRightPattern.GetComponentsInChildren<Transform>());
 
-        var firstYInRightlList = _transformChildrenLeft[0].position.y;
-        Vector3 posOfFirstInRightList = new Vector3();
+        var firstYInRightlList = _transformChildrenRight[0].position.y;
+        Vector3 posOfFirstInRightList = _transformChildrenRight[0].position;
 
         foreach (var item in _transformChildrenRight)
         {

@@ -75,8 +75,8 @@ public class Shooting : MonoBehaviour
             //E un raycast verso l'asteroide per evitare di salire quando c'e' un asteroide in mezzo
             var hitAsteroids = Physics2D.Linecast(transform.position, _OtherPlayer.transform.position, asteroidsLayer);
 
-            //Se il raycast passa per il buco e non ci sono asteroidi in mezzo
-            if (hitTransform && !hitAsteroids)
+            //Se il raycast passa per il buco, non ci sono asteroidi in mezzo e il player ha l'ossigeno carico
+            if (hitTransform && !hitAsteroids && oxy.hasOxygen && shootTimer >= coolDown)
             {
                 //Passa l'ossigeno all'altro player
                 _OtherPlayer.GetComponent<OxygenController>().hasOxygen = true;
