@@ -110,10 +110,8 @@ public class LevelGenerator : MonoBehaviour
 		//Se la posizione attuale dell'asse y e' minore di 10, spawna un'altro pattern
 		if (posLeft.y < 10)
         {
-        	//Assegnazione della posizione attuale
-			Vector3 keepTheCurrPos = currentLeftPattern.transform.position;
 			//Spawna un nuovo pattern
-            currentLeftPattern = Instantiate(GetRandomPattern(patterns), keepTheCurrPos + new Vector3(0f, patternHeight, 0f),
+            currentLeftPattern = Instantiate(GetRandomPattern(patterns), posLeft + new Vector3(0f, patternHeight, 0f),
                 Quaternion.identity);
             //Diminuisce il counter
             _SpawnCounterLeft--;
@@ -133,11 +131,8 @@ public class LevelGenerator : MonoBehaviour
 		//Se la posizione e' minore di 10
 		if (posRight.y < 10)
         {	
-        	//Assegnazione della posizione attuale
-			Vector3 keepTheCurrPos = currentRightPattern.transform.position;
-
 			//Spawna un nuovo pattern
-            currentRightPattern = Instantiate(GetRandomPattern(patterns), keepTheCurrPos + new Vector3(0f, patternHeight, 0f), Quaternion.identity);
+            currentRightPattern = Instantiate(GetRandomPattern(patterns), posRight + new Vector3(0f, patternHeight, 0f), Quaternion.identity);
 			
 			//Diminuisce il counter
             _SpawnCounterRight--;
