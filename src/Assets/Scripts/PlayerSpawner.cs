@@ -36,15 +36,15 @@ public class PlayerSpawner : MonoBehaviour
 		//Fa lo stesso procedimento del precedente solo per la parte destra
         var _transformChildrenRight = new List<Transform>(levelGenerator.firstRightPattern.GetComponentsInChildren<Transform>());
 
-        var firstYInRightlList = _transformChildrenRight[0].position.y;
+        var firstYInRightList = _transformChildrenRight[0].position.y;
         Vector3 posOfFirstInRightList = _transformChildrenRight[0].position;
 
         foreach (var item in _transformChildrenRight)
         {
-            if (item.transform.position.y < firstYInRightlList)
+            if (item.transform.position.y < firstYInRightList)
             {
                 posOfFirstInRightList = item.transform.position;
-                firstYInRightlList = item.transform.position.y;
+                firstYInRightList = item.transform.position.y;
             }
         }
 
