@@ -71,12 +71,12 @@ public class Shooting : MonoBehaviour
         if (Input.GetKeyUp(shootKey))
         {
             //Fa un raycast verso l'altro player
-            var hitTransform = Physics2D.Linecast(transform.position, _OtherPlayer.transform.position, holeLayer);
+            var hitHole = Physics2D.Linecast(transform.position, _OtherPlayer.transform.position, holeLayer);
             //E un raycast verso l'asteroide per evitare di salire quando c'e' un asteroide in mezzo
             var hitAsteroids = Physics2D.Linecast(transform.position, _OtherPlayer.transform.position, asteroidsLayer);
 
             //Se il raycast passa per il buco, non ci sono asteroidi in mezzo e il player ha l'ossigeno carico
-            if (hitTransform && !hitAsteroids && oxy.hasOxygen && shootTimer >= coolDown)
+            if (hitHole && !hitAsteroids && oxy.hasOxygen && shootTimer >= coolDown)
             {
                 //Passa l'ossigeno all'altro player
                 _OtherPlayer.GetComponent<OxygenController>().hasOxygen = true;
